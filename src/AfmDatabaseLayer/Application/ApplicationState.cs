@@ -1,0 +1,39 @@
+using System;
+using System.Drawing;
+using System.Runtime.CompilerServices;
+using System.Windows;
+
+namespace AfmDatabaseLayer
+{
+    [Serializable]
+    internal sealed class ApplicationState : IApplicationState
+    {
+        #region Public Instance Properties
+
+        public WindowState MainWindowState { get; set; }
+        public System.Drawing.Size MainWindowSize { get; set; }
+        public System.Drawing.Point MainWindowLocation { get; set; }
+
+        #endregion
+
+        #region Constructors
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal ApplicationState()
+        {
+            SetDefaults();
+        }
+
+        #endregion
+
+        #region Private Instance Methods
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SetDefaults()
+        {
+            MainWindowState = WindowState.Maximized;
+        }
+
+        #endregion
+    }
+}
