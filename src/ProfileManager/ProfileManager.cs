@@ -886,7 +886,7 @@ namespace AfmDatabaseLayer
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static int GetSequenceNumber(string profileName)
         {
-            var match = Regex.Match(profileName, @"\((\d)+\)+$", RegexOptions.IgnoreCase);
+            var match = Regex.Match(profileName, @"\((?<number>\d+)\)+$", RegexOptions.IgnoreCase);
             int sequenceNumber;
             if (match.Success)
             {

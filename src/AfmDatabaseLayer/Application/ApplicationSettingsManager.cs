@@ -1,5 +1,3 @@
-using AfmDsComServices;
-using AfmDsComServices.Enums;
 using DsServiceController;
 using System;
 using System.Runtime.CompilerServices;
