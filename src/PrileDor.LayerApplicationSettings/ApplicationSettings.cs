@@ -93,8 +93,8 @@ namespace AfmDatabaseLayer
             ParentFolderOfTempWorkingFolder = serializationInfo.GetString("ParentFolderOfTempWorkingFolder");
             SelectedProfileGuid = (string)serializationInfo.GetValue("SelectedProfileGuid", typeof(string));
             BackupFolderLocation = (string)serializationInfo.GetValue("BackupFolderLocation", typeof(string));
-            QuickConnectProfileSequence = GetQuickConnectProfileSequence(serializationInfo);
-            AutomatedProfileSequence = GetAutomatedProfileSequence(serializationInfo);
+            QuickConnectProfileSequence = GetQuickConnectProfileSequence(serializationInfo) ?? QuickConnectProfileSequence;
+            AutomatedProfileSequence = GetAutomatedProfileSequence(serializationInfo) ?? AutomatedProfileSequence;
             ScheduleSequence = GetScheduleSequence(serializationInfo);
 
             var state = GetProfileExplorerCtrlState(serializationInfo);
@@ -111,7 +111,7 @@ namespace AfmDatabaseLayer
 
             var fingerprints = GetFingerprints(serializationInfo);
             SftpFingerprints = fingerprints ?? new Dictionary<string, string>();
-            ScheduleOverviewPageState = GetScheduleOverviewPageState(serializationInfo);
+            ScheduleOverviewPageState = GetScheduleOverviewPageState(serializationInfo) ?? ScheduleOverviewPageState;
             KnownEmailAddressList = GetKnownEmailAddressList(serializationInfo);
         }
 
