@@ -16,6 +16,7 @@ namespace TransferProfiles.Schedules
             Guid = System.Guid.NewGuid().ToString();
             Name = "Schedule";
             Triggers = new List<Trigger>();
+            UserName = string.Empty;
             ProductShortName = Afm.ShortName;
             ProductLongName = Afm.LongName;
         }
