@@ -1,14 +1,15 @@
 using System.Collections.Generic;
 using System.Data.SQLite;
-using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows;
 using DSUtilities.Controls.Themes;
+using DSUtilities.Database;
 using DSUtilities.Products;
+using DSUtilities.Serializer;
 using FtpTransferCore.ClientSettings;
 using FtpTransferCore.FtpComponentContract.Enums;
+using SQLiteDbApi;
 using TransferProfiles;
 using TransferProfiles.BeforeAfterTransferActions;
 using TransferProfiles.Schedules;
@@ -230,23 +231,16 @@ namespace AfmDatabaseLayer.Tests
 
         internal static byte[] Serialize(object value)
         {
-            using (var stream = new MemoryStream())
-            {
-                new BinaryFormatter().Serialize(stream, value);
-                return stream.ToArray();
-            }
+            return SerializerFactory<object>.Instance.CreateBinarySerializer().Serialize(value);
         }
 
         internal static void Execute(string dbFile, string sql, byte[] blob = null)
         {
-            using (var connection = new SQLiteConnection("Data Source=" + dbFile))
+            using (var databaseApi = new SqlDbApi(new ConnectionSettings(string.Empty, string.Empty, dbFile)))
+            using (var command = new SQLiteCommand(sql))
             {
-                connection.Open();
-                using (var command = new SQLiteCommand(sql, connection))
-                {
-                    command.Parameters.Add(new SQLiteParameter("@blob", blob));
-                    command.ExecuteNonQuery();
-                }
+                command.Parameters.Add(new SQLiteParameter("@blob", blob));
+                databaseApi.ExecuteNonQuery(command);
             }
         }
     }
