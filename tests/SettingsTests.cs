@@ -53,6 +53,7 @@ namespace AfmDatabaseLayer.Tests
             Assert.Equal("fingerprint", stored.SftpFingerprints["host"]);
             Assert.Equal("Status", stored.ScheduleOverviewPageState.PreviousSortColumnName);
             Assert.Equal(WindowState.Normal, stored.ApplicationState.MainWindowState);
+            Assert.True(settings.Equals((ISettings)stored));
         }
 
         [Fact]
@@ -133,6 +134,19 @@ namespace AfmDatabaseLayer.Tests
             var changed = (ApplicationSettings)settings.Clone();
             changed.ProxySettings.Port = 8080;
             Assert.False(settings.Equals((ISettings)changed));
+            var edits = new Action<ApplicationSettings>[]
+                            {
+                                s => s.QuickConnectProfileSequence.Add("q"), s => s.AutomatedProfileSequence.Add("a"), s => s.ScheduleSequence.Add("s"),
+                                s => s.KnownEmailAddressList.Add("me@example.com"), s => s.SftpFingerprints["host"] = "fingerprint",
+                                s => s.ApplicationState.MainWindowState = WindowState.Normal, s => s.ProfileExplorerControlState.IsExpanded = false,
+                                s => s.RemoteTransferSettings.AccessiblePaths.Add("/other")
+                            };
+            foreach (var edit in edits)
+            {
+                var edited = (ApplicationSettings)settings.Clone();
+                edit(edited);
+                Assert.False(settings.Equals((ISettings)edited));
+            }
         }
 
         [Fact]
@@ -142,7 +156,9 @@ namespace AfmDatabaseLayer.Tests
             var password = (host.Length > 6 ? host.Substring(0, 6) : host) + "@" + string.Concat(host.Select(c => (int)c));
             var settings = new RemoteTransferSettings();
 
-            Assert.Equal(password.Substring(0, Math.Min(10, password.Length)), settings.Password);
+            Assert.Equal(10, settings.Password.Length);
+            Assert.NotEqual(password.Substring(0, Math.Min(10, password.Length)), settings.Password);
+            Assert.NotEqual(new RemoteTransferSettings().Password, settings.Password);
             Assert.True(settings.IsToEnableRemoteTransfer);
             Assert.True(settings.Equals((ISettings)settings.Clone()));
             settings.Password = "changed";
@@ -151,6 +167,7 @@ namespace AfmDatabaseLayer.Tests
             Assert.Equal("changed", copy.Password);
             Assert.False(copy.IsToEnableRemoteTransfer);
             Assert.Equal(settings.AccessiblePaths, copy.AccessiblePaths);
+            Assert.True(settings.Equals((ISettings)copy));
         }
 
         [Fact]

@@ -2,8 +2,9 @@ namespace AfmDatabaseLayer
 {
     using System;
     using System.Collections.Generic;
-    using System.Net;
+    using System.Linq;
     using System.Runtime.Serialization;
+    using System.Security.Cryptography;
     using System.Text;
 
     using SettingsContract;
@@ -79,19 +80,21 @@ namespace AfmDatabaseLayer
         /// </returns>
         private static string GetDefaultPassword()
         {
-            // Take name and convert into Ascii
-            var machineName = Dns.GetHostName();
-            var pwd = new StringBuilder();
-
-            // Concatenate 6 chars to generate less complicate password.
-            pwd.Append(machineName.Length > 6 ? machineName.Substring(0, 6) : machineName);
-            pwd.Append('@');
-            foreach (var c in machineName)
+            // Draw 10 chars from a cryptographic random source, so that the password can't be worked out from the machine name.
+            const string Characters = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789@-";
+            var randomBytes = new byte[10];
+            using (var random = new RNGCryptoServiceProvider())
             {
-                pwd.Append(Convert.ToInt32(c));
+                random.GetBytes(randomBytes);
             }
 
-            return pwd.Length <= 10 ? pwd.ToString() : pwd.ToString().Substring(0, 10);
+            var pwd = new StringBuilder();
+            foreach (var randomByte in randomBytes)
+            {
+                pwd.Append(Characters[randomByte % Characters.Length]);
+            }
+
+            return pwd.ToString();
         }
 
         /// <summary>
@@ -118,7 +121,7 @@ namespace AfmDatabaseLayer
             var remoteTransSettings = new RemoteTransferSettings();
             remoteTransSettings.IsToEnableRemoteTransfer = IsToEnableRemoteTransfer;
             remoteTransSettings.Password = Password;
-            remoteTransSettings.AccessiblePaths = AccessiblePaths;
+            remoteTransSettings.AccessiblePaths = new List<string>(AccessiblePaths);
             return remoteTransSettings;
         }
 
@@ -158,7 +161,7 @@ namespace AfmDatabaseLayer
                 return true;
             }
 
-            return IsToEnableRemoteTransfer == other.IsToEnableRemoteTransfer && Password.Equals(other.Password) && AccessiblePaths.Equals(other.AccessiblePaths);
+            return IsToEnableRemoteTransfer == other.IsToEnableRemoteTransfer && Password.Equals(other.Password) && AccessiblePaths.SequenceEqual(other.AccessiblePaths);
         }
 
         /// <summary>
@@ -194,7 +197,7 @@ namespace AfmDatabaseLayer
             {
                 int hashCode = IsToEnableRemoteTransfer.GetHashCode();
                 hashCode = (hashCode * 397) ^ Password.GetHashCode();
-                hashCode = (hashCode * 397) ^ AccessiblePaths.GetHashCode();
+                hashCode = (hashCode * 397) ^ AccessiblePaths.Count;
                 return hashCode;
             }
         }

@@ -33,5 +33,31 @@ namespace AfmDatabaseLayer
             PreviousSortColumnName = columnName;
             PreviousSortDirection = direction;
         }
+
+        /// <summary>
+        /// The equals.
+        /// </summary>
+        /// <param name="obj">
+        /// The other state.
+        /// </param>
+        /// <returns>
+        /// The System.Boolean.
+        /// </returns>
+        public override bool Equals(object obj)
+        {
+            var other = obj as ScheduleOverviewPageState;
+            return other != null && string.Equals(other.PreviousSortColumnName, PreviousSortColumnName) && other.PreviousSortDirection == PreviousSortDirection;
+        }
+
+        /// <summary>
+        /// The get hash code.
+        /// </summary>
+        /// <returns>
+        /// The System.Int32.
+        /// </returns>
+        public override int GetHashCode()
+        {
+            return (PreviousSortColumnName ?? string.Empty).GetHashCode() ^ PreviousSortDirection.GetHashCode();
+        }
     }
 }

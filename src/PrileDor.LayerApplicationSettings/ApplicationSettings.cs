@@ -279,22 +279,27 @@ namespace AfmDatabaseLayer
             cloned.OnCloseMinimizeAppInSysTray = OnCloseMinimizeAppInSysTray;
             cloned.ResetMessages = ResetMessages;
             cloned.ApplicationTheme = ApplicationTheme;
-            cloned.ApplicationState = ApplicationState;
+            cloned.ApplicationState = new ApplicationState
+            {
+                MainWindowState = ApplicationState.MainWindowState,
+                MainWindowLocation = ApplicationState.MainWindowLocation,
+                MainWindowSize = ApplicationState.MainWindowSize
+            };
             cloned.Language = Language;
             cloned.ParentFolderOfTempWorkingFolder = ParentFolderOfTempWorkingFolder;
             cloned.SelectedProfileGuid = SelectedProfileGuid;
             cloned.BackupFolderLocation = BackupFolderLocation;
-            cloned.QuickConnectProfileSequence = QuickConnectProfileSequence;
-            cloned.AutomatedProfileSequence = AutomatedProfileSequence;
-            cloned.ScheduleSequence = ScheduleSequence;
-            cloned.ProfileExplorerControlState = ProfileExplorerControlState;
+            cloned.QuickConnectProfileSequence = new List<string>(QuickConnectProfileSequence);
+            cloned.AutomatedProfileSequence = new List<string>(AutomatedProfileSequence);
+            cloned.ScheduleSequence = new List<string>(ScheduleSequence);
+            cloned.ProfileExplorerControlState = ProfileExplorerControlState.Clone();
             cloned.ProxySettings = ProxySettings.Clone();
             cloned.GeneralConnectionSettings = (GeneralConnectionSettings)GeneralConnectionSettings.Clone();
             cloned.TransferModeSettings = (TransferModeSettings)(object)TransferModeSettings.Clone();
             cloned.RemoteTransferSettings = (IRemoteTransferSettings)((ICloneable)RemoteTransferSettings).Clone();
-            cloned.SftpFingerprints = SftpFingerprints;
+            cloned.SftpFingerprints = new Dictionary<string, string>(SftpFingerprints);
             cloned.ScheduleOverviewPageState = ScheduleOverviewPageState;
-            cloned.KnownEmailAddressList = KnownEmailAddressList;
+            cloned.KnownEmailAddressList = new List<string>(KnownEmailAddressList);
 
             return cloned;
         }

@@ -26,6 +26,23 @@ namespace AfmDatabaseLayer
 
         #endregion
 
+        #region Public Instance Methods
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override bool Equals(object obj)
+        {
+            var other = obj as IApplicationState;
+            return other != null && other.MainWindowState == MainWindowState && other.MainWindowSize == MainWindowSize && other.MainWindowLocation == MainWindowLocation;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override int GetHashCode()
+        {
+            return MainWindowState.GetHashCode() ^ MainWindowSize.GetHashCode() ^ MainWindowLocation.GetHashCode();
+        }
+
+        #endregion
+
         #region Private Instance Methods
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -32,5 +32,35 @@ namespace AfmDatabaseLayer
         }
 
         #endregion
+
+        #region Public Instance Methods
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override bool Equals(object obj)
+        {
+            var other = obj as ProfileExplorerControlState;
+            return other != null && other.IsExpanded == IsExpanded && other.Width == Width &&
+                   other.IsQuickConnectLvwVisible == IsQuickConnectLvwVisible && other.IsAutoTransferLvwVisible == IsAutoTransferLvwVisible &&
+                   other.IsScheduleLvwVisible == IsScheduleLvwVisible && other.IsQuickConnectLvwSortingEnabled == IsQuickConnectLvwSortingEnabled &&
+                   other.IsAutomatedLvwSortingEnabled == IsAutomatedLvwSortingEnabled && other.IsScheduleLvwSortingEnabled == IsScheduleLvwSortingEnabled;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override int GetHashCode()
+        {
+            return IsExpanded.GetHashCode() ^ Width.GetHashCode();
+        }
+
+        #endregion
+
+        #region Internal Instance Methods
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal ProfileExplorerControlState Clone()
+        {
+            return (ProfileExplorerControlState)MemberwiseClone();
+        }
+
+        #endregion
     }
 }
