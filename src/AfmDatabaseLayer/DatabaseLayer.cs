@@ -52,7 +52,7 @@ namespace AfmDatabaseLayer
         /// </summary>
         public static IDatabaseLayer Instance
         {
-            [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA165:DoNotRaiseExceptionsInUnexpectedLocations")]
+            [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1065:DoNotRaiseExceptionsInUnexpectedLocations")]
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get { return LazyObj.Value; }
         }
@@ -535,7 +535,7 @@ namespace AfmDatabaseLayer
             if (automatedProfile != null)
             {
                 LoadTransferReportSettings(automatedProfile);
-                CleanUpFileNameCombinatorSettings(automatedProfile);
+                CleanUpFileNameFilterSettings(automatedProfile);
             }
 
             return profile;
@@ -569,7 +569,7 @@ namespace AfmDatabaseLayer
             if (automatedProfile.HasSchedules)
             {
                 ConvertStringToEnumOfLastRunStatus(automatedProfile.Schedules);
-                ConvertStringToEnumOfScheduleTueType(automatedProfile.Schedules);
+                ConvertStringToEnumOfScheduleType(automatedProfile.Schedules);
             }
 
             SetLastRunStatusForOlderVersions(automatedProfile);
@@ -602,7 +602,7 @@ namespace AfmDatabaseLayer
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods")]
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private static void ConvertStringToEnumOfScheduleTueType(IEnumerable<ITransferSchedule> transferSchedules)
+        private static void ConvertStringToEnumOfScheduleType(IEnumerable<ITransferSchedule> transferSchedules)
         {
             foreach (var schedule in transferSchedules)
             {
@@ -641,7 +641,7 @@ namespace AfmDatabaseLayer
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private static void CleanUpFileNameCombinatorSettings(IAutomatedTransferProfile automatedProfile)
+        private static void CleanUpFileNameFilterSettings(IAutomatedTransferProfile automatedProfile)
         {
             var matchText = automatedProfile.FilterCollection.FileNameFilterSettings.MatchText;
             if (string.IsNullOrWhiteSpace(matchText))
@@ -676,13 +676,13 @@ namespace AfmDatabaseLayer
 
             var command = GetDbCommand();
             command.CommandText = query;
-            command.Parameters.Add(CreateSettingsJSonParameter(appSettings));
+            command.Parameters.Add(CreateSettingsParameter(appSettings));
             return command;
         }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "1")]
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private DbParameter CreateSettingsJSonParameter(IApplicationSettings appSettings)
+        private DbParameter CreateSettingsParameter(IApplicationSettings appSettings)
         {
             const string name = ApplicationSettingsTable.SettingsColumn;
             return CreateParameter(name, DbType.Binary, AppSettingsSerializer.Serialize(appSettings));
@@ -693,14 +693,14 @@ namespace AfmDatabaseLayer
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public IApplicationSettings GetApplicationSettings()
         {
-            var dataSet = DatabaseApi.FillDataSet(GetSelectAppSettingsQueryNew());
+            var dataSet = DatabaseApi.FillDataSet(GetSelectAppSettingsQuery());
 
             return GetApplicationSettings(dataSet);
         }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods")]
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private static DbCommand GetSelectAppSettingsQueryNew()
+        private static DbCommand GetSelectAppSettingsQuery()
         {
             var command = GetDbCommand();
             command.CommandText = ApplicationSettingsQueries.GetApplicationSettings;
@@ -761,15 +761,15 @@ namespace AfmDatabaseLayer
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private static ApplicationState ReadFml1XApplicationState(Fml1XApplicationState fml1XAppSettings)
+        private static ApplicationState ReadFml1XApplicationState(Fml1XApplicationState fml1XAppState)
         {
-            var appSettings = new ApplicationState
+            var appState = new ApplicationState
                                         {
-                                            MainWindowLocation = fml1XAppSettings.MainWindowLocation,
-                                            MainWindowSize = fml1XAppSettings.MainWindowSize,
-                                            MainWindowState = fml1XAppSettings.MainWindowState
+                                            MainWindowLocation = fml1XAppState.MainWindowLocation,
+                                            MainWindowSize = fml1XAppState.MainWindowSize,
+                                            MainWindowState = fml1XAppState.MainWindowState
                                         };
-            return appSettings;
+            return appState;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

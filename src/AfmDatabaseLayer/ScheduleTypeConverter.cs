@@ -153,7 +153,7 @@ namespace AfmDatabaseLayer
         /// <param name="value">
         /// The value.
         /// </param>
-        /// <param name="targetTypes">
+        /// <param name="targetType">
         /// The target types.
         /// </param>
         /// <param name="parameter">
@@ -167,7 +167,7 @@ namespace AfmDatabaseLayer
         /// </returns>
         /// <exception cref="NotSupportedException">
         /// </exception>
-        public object ConvertBack(object value, Type targetTypes, object parameter, CultureInfo culture)
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             throw new NotSupportedException();
         }

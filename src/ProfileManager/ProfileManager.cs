@@ -908,7 +908,7 @@ namespace AfmDatabaseLayer
         }
 
         /// <summary>
-        /// Gettthe schedule with specified id
+        /// Gets the schedule with specified id
         /// </summary>
         /// <param name="scheduleGuid">The id of the schedule</param>
         /// <returns>The schedule</returns>

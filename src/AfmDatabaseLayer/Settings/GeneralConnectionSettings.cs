@@ -50,7 +50,7 @@ namespace AfmDatabaseLayer
 
         #endregion
 
-        #region Contructor
+        #region Constructor
         
         public GeneralConnectionSettings()
         {
