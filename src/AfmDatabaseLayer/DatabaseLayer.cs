@@ -119,9 +119,7 @@ namespace AfmDatabaseLayer
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private string GetDatabaseFilePath()
         {
-            var folderPath = GetApplicationFolderPath();
-            var dbFilePath = Path.Combine(folderPath, GetDbName());
-            return dbFilePath;
+            return Path.Combine(GetApplicationFolderPath(), GetDbName());
         }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Globalization", "CA1303:DoNotPassLiteralsAsLocalizedParameters", MessageId = "System.String.Format(System.String,System.Object,System.Object)")]
@@ -239,7 +237,7 @@ namespace AfmDatabaseLayer
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private DbInitializerParams GetDbInitializerParams()
         {
-            var dbInitializerParams = new DbInitializerParams
+            return new DbInitializerParams
                                           {
                                               PathAfterLocalAppData = GetPathAfterLocalAppData(),
                                               DbFileName = GetDbName(),
@@ -247,7 +245,6 @@ namespace AfmDatabaseLayer
                                               DatabaseApi = DatabaseApi,
                                               FileSystemServices = new FileSystemServices()
                                           };
-            return dbInitializerParams;
         }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
@@ -405,8 +402,7 @@ namespace AfmDatabaseLayer
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static DbParameter CreateParameter(string name, DbType dbType, object value)
         {
-            var parameter = new SQLiteParameter(name, dbType) { Value = value };
-            return parameter;
+            return new SQLiteParameter(name, dbType) { Value = value };
         }
 
         [Obfuscation(Exclude = false, Feature = "-renaming")]
@@ -684,8 +680,7 @@ namespace AfmDatabaseLayer
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private DbParameter CreateSettingsParameter(IApplicationSettings appSettings)
         {
-            const string name = ApplicationSettingsTable.SettingsColumn;
-            return CreateParameter(name, DbType.Binary, AppSettingsSerializer.Serialize(appSettings));
+            return CreateParameter(ApplicationSettingsTable.SettingsColumn, DbType.Binary, AppSettingsSerializer.Serialize(appSettings));
         }
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes"), System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1065:DoNotRaiseExceptionsInUnexpectedLocations")]
@@ -745,7 +740,7 @@ namespace AfmDatabaseLayer
         {
             Fml1XApplicationSettings fml1XAppSettings = _fml1XAndOlderDataMigrationLayer.GetAppSettings((byte[])data);
 
-            var appSettings = new ApplicationSettings
+            return new ApplicationSettings
                                     {
                                         ApplicationState = ReadFml1XApplicationState(fml1XAppSettings.ApplicationState),
                                         ApplicationTheme = fml1XAppSettings.ApplicationTheme,
@@ -757,19 +752,17 @@ namespace AfmDatabaseLayer
                                         ResetMessages = fml1XAppSettings.ResetMessages,
                                         SelectedProfileGuid = fml1XAppSettings.SelectedProfileGuid
                                     };
-            return appSettings;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static ApplicationState ReadFml1XApplicationState(Fml1XApplicationState fml1XAppState)
         {
-            var appState = new ApplicationState
+            return new ApplicationState
                                         {
                                             MainWindowLocation = fml1XAppState.MainWindowLocation,
                                             MainWindowSize = fml1XAppState.MainWindowSize,
                                             MainWindowState = fml1XAppState.MainWindowState
                                         };
-            return appState;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

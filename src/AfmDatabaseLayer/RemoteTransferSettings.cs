@@ -136,8 +136,7 @@ namespace AfmDatabaseLayer
         /// </returns>
         public bool Equals(ISettings other)
         {
-            var remoteTransferSettings = other as IRemoteTransferSettings;
-            return this.Equals(remoteTransferSettings);
+            return Equals(other as IRemoteTransferSettings);
         }
 
         /// <summary>

@@ -309,8 +309,7 @@ namespace AfmDatabaseLayer
             {
                 foreach (var transferSchedule in atp.Schedules)
                 {
-                    var isAdded = IsInSchedulerSequenceManager(transferSchedule);
-                    if (!isAdded)
+                    if (!IsInSchedulerSequenceManager(transferSchedule))
                     {
                         AddScheduleGuidToSequence(transferSchedule.Guid);
                     }
@@ -479,8 +478,7 @@ namespace AfmDatabaseLayer
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static bool IsAutomatedTransferProfileGuidInSequence(ITransferProfile o)
         {
-            List<string> lstAutomatedProfiles = ApplicationSettingsManager.Instance.ApplicationSettings.AutomatedProfileSequence;
-            return lstAutomatedProfiles.Contains(o.ProfileGuid);
+            return ApplicationSettingsManager.Instance.ApplicationSettings.AutomatedProfileSequence.Contains(o.ProfileGuid);
         }
 
         /// <summary>
@@ -501,8 +499,7 @@ namespace AfmDatabaseLayer
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static bool IsInSchedulerSequenceManager(ITransferSchedule o)
         {
-            List<string> lstScheduleGuids = ApplicationSettingsManager.Instance.ApplicationSettings.ScheduleSequence;
-            return lstScheduleGuids.Contains(o.Guid);
+            return ApplicationSettingsManager.Instance.ApplicationSettings.ScheduleSequence.Contains(o.Guid);
         }
 
         /// <summary>
@@ -544,8 +541,7 @@ namespace AfmDatabaseLayer
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void TryRestoreHiddenProfiles()
         {
-            IEnumerable<ITransferProfile> dbProfilesList = mProfilePersister.GetAllProfiles();
-            foreach (ITransferProfile dbProfile in dbProfilesList)
+            foreach (ITransferProfile dbProfile in mProfilePersister.GetAllProfiles())
             {
                 if (IsSavedInApplication(dbProfile))
                 {
@@ -926,8 +922,7 @@ namespace AfmDatabaseLayer
         public IEnumerable<ITransferSchedule> GetAllSchedules()
         {
             List<ITransferSchedule> list = new List<ITransferSchedule>();
-            IEnumerable<AutomatedTransferProfile> automatedProfiles = GetAutomatedTransferProfilesInApplication();
-            foreach (AutomatedTransferProfile transferProfile in automatedProfiles.Where(p => p.HasSchedules).ToList())
+            foreach (AutomatedTransferProfile transferProfile in GetAutomatedTransferProfilesInApplication().Where(p => p.HasSchedules).ToList())
             {
                 list.AddRange(transferProfile.Schedules);
             }
@@ -1085,8 +1080,7 @@ namespace AfmDatabaseLayer
                 else
                 {
                     //if the schedule is old with different type and now schedule is WindowsTaskSchedule, remove the schedule from windows task scheduler.       
-                    var exists = scheduleManager.IsScheduleExists(schedule.ProductLongName, schedule.Guid);
-                    if (exists)
+                    if (scheduleManager.IsScheduleExists(schedule.ProductLongName, schedule.Guid))
                     {
                         scheduleManager.DeleteSchedule(schedule.ProductLongName, schedule.Guid);
                     }
@@ -1195,8 +1189,7 @@ namespace AfmDatabaseLayer
                 return;
             }
 
-            var profile = GetProfile(schedule.ProfileGuid);
-            UpdateProfile(profile);
+            UpdateProfile(GetProfile(schedule.ProfileGuid));
         }
 
         /// <summary>

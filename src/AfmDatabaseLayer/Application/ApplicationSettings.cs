@@ -109,8 +109,7 @@ namespace AfmDatabaseLayer
             TransferModeSettings       = (TransferModeSettings)serializationInfo.GetValue("TransferModeSettings", typeof(TransferModeSettings));
             RemoteTransferSettings = GetRemoteTransferSettings(serializationInfo);
 
-            var fingerprints = GetFingerprints(serializationInfo);
-            SftpFingerprints = fingerprints ?? new Dictionary<string, string>();
+            SftpFingerprints = GetFingerprints(serializationInfo) ?? new Dictionary<string, string>();
             ScheduleOverviewPageState = GetScheduleOverviewPageState(serializationInfo) ?? ScheduleOverviewPageState;
             KnownEmailAddressList = GetKnownEmailAddressList(serializationInfo);
         }
@@ -139,8 +138,7 @@ namespace AfmDatabaseLayer
 
         private static List<string> GetScheduleSequence(SerializationInfo serializationInfo)
         {
-            var sequence = (List<string>)TryGetValue(serializationInfo, "ScheduleSequence", typeof(List<string>));
-            return sequence ?? new List<string>();
+            return (List<string>)TryGetValue(serializationInfo, "ScheduleSequence", typeof(List<string>)) ?? new List<string>();
         }
 
 
@@ -295,8 +293,8 @@ namespace AfmDatabaseLayer
             cloned.ProfileExplorerControlState = ProfileExplorerControlState.Clone();
             cloned.ProxySettings = ProxySettings.Clone();
             cloned.GeneralConnectionSettings = (GeneralConnectionSettings)GeneralConnectionSettings.Clone();
-            cloned.TransferModeSettings = (TransferModeSettings)(object)TransferModeSettings.Clone();
-            cloned.RemoteTransferSettings = (IRemoteTransferSettings)((ICloneable)RemoteTransferSettings).Clone();
+            cloned.TransferModeSettings = (TransferModeSettings)TransferModeSettings.Clone();
+            cloned.RemoteTransferSettings = (IRemoteTransferSettings)RemoteTransferSettings.Clone();
             cloned.SftpFingerprints = new Dictionary<string, string>(SftpFingerprints);
             cloned.ScheduleOverviewPageState = ScheduleOverviewPageState;
             cloned.KnownEmailAddressList = new List<string>(KnownEmailAddressList);
@@ -675,7 +673,7 @@ namespace AfmDatabaseLayer
                    other.OnCloseMinimizeAppInSysTray == OnCloseMinimizeAppInSysTray &&
                    other.ResetMessages == ResetMessages &&
                    other.ApplicationTheme == ApplicationTheme &&
-                   other.ApplicationState.Equals((object)ApplicationState) &&
+                   other.ApplicationState.Equals(ApplicationState) &&
                    other.Language == Language &&
                    string.Equals(other.ParentFolderOfTempWorkingFolder, ParentFolderOfTempWorkingFolder) &&
                    string.Equals(other.SelectedProfileGuid, SelectedProfileGuid) &&
@@ -684,10 +682,10 @@ namespace AfmDatabaseLayer
                    other.AutomatedProfileSequence.SequenceEqual(AutomatedProfileSequence) &&
                    other.ScheduleSequence.SequenceEqual(ScheduleSequence) &&
                    Equals(other.ProfileExplorerControlState, ProfileExplorerControlState) &&
-                   ((object)other.ProxySettings).Equals(ProxySettings) &&
+                   other.ProxySettings.Equals(ProxySettings) &&
                    other.GeneralConnectionSettings.Equals(GeneralConnectionSettings) &&
-                   other.TransferModeSettings.Equals((ISettings)TransferModeSettings) &&
-                   ((IEquatable<ISettings>)other.RemoteTransferSettings).Equals(RemoteTransferSettings) &&
+                   other.TransferModeSettings.Equals(TransferModeSettings) &&
+                   other.RemoteTransferSettings.Equals(RemoteTransferSettings) &&
                    other.SftpFingerprints.SequenceEqual(SftpFingerprints) &&
                    Equals(other.ScheduleOverviewPageState, ScheduleOverviewPageState) &&
                    other.KnownEmailAddressList.SequenceEqual(KnownEmailAddressList);

@@ -77,7 +77,7 @@ namespace AfmDatabaseLayer
 
         public object Clone()
         {
-            var settings = new GeneralConnectionSettings
+            return new GeneralConnectionSettings
                                {
                                    NoOfTransferChannels = NoOfTransferChannels,
                                    RetryCount = RetryCount,
@@ -87,7 +87,6 @@ namespace AfmDatabaseLayer
                                    RetryDelay = RetryDelay,
                                    ServerResponseTimeout = ServerResponseTimeout,
                                };
-            return settings;
         }
 
         public bool Equals(ISettings other)
