@@ -41,7 +41,7 @@ namespace AfmDatabaseLayer.Tests
             get { return ProfileManager.Instance; }
         }
 
-        // ---- Job 9: Initialize ----
+        // ---- Initialize ----
 
         [Fact]
         public void InitializeLoadsTheStoredProfiles()
@@ -141,7 +141,7 @@ namespace AfmDatabaseLayer.Tests
             Assert.Null(reports[2].ProfileGuid);
         }
 
-        // ---- Job 10: profiles ----
+        // ---- profiles ----
 
         [Fact]
         public void AddUpdateAndRemoveProfiles()
@@ -224,7 +224,7 @@ namespace AfmDatabaseLayer.Tests
             Assert.Same(schedule, Pm.GetSelectedSchedule());
         }
 
-        // ---- Job 11: profile names ----
+        // ---- profile names ----
 
         [Fact]
         public void ProfileNamesCompareWithoutCaseAndTakeTheNextFreeNumber()
@@ -242,7 +242,7 @@ namespace AfmDatabaseLayer.Tests
             Assert.Equal("A", Pm.TrimSequenceNumber("A (12)"));
         }
 
-        // ---- Job 12: schedules ----
+        // ---- schedules ----
 
         [Fact]
         public void SchedulesOfAllAutomatedProfilesAreListedCountedAndFound()
@@ -297,7 +297,7 @@ namespace AfmDatabaseLayer.Tests
             Assert.Equal("ScheduleDeleted " + schedule.Guid, events.Last());
         }
 
-        // ---- Job 13: Task Scheduler ----
+        // ---- Task Scheduler ----
 
         [Fact]
         public void AddToWindowsTaskSchedulerRegistersAnIntervalTaskForAlmostADay()
@@ -407,7 +407,7 @@ namespace AfmDatabaseLayer.Tests
             Assert.Equal("Backup", Stored(profile.ProfileGuid).Name);
         }
 
-        // ---- Job 14: hidden profiles ----
+        // ---- hidden profiles ----
 
         [Fact]
         public void TryRestoreHiddenProfilesTakesInProfilesAndSchedulesStoredBehindTheManagersBack()
