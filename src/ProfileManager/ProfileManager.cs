@@ -196,19 +196,19 @@ namespace AfmDatabaseLayer
             mTransferProfilesList = new List<ITransferProfile>();
             scheduleManager = ScheduleManagerFactory.Instance.GetScheduleManager();
             serviceController = new DsServiceController.ServiceController();
-            foreach (var o in mProfilePersister.GetAllProfiles())
+            foreach (var transferProfile in mProfilePersister.GetAllProfiles())
             {
                 lock (transferProfileAccessLocker)
                 {
-                    HandleInvalidProfileName(o);
+                    HandleInvalidProfileName(transferProfile);
 
-                    if (o is QuickConnectProfile)
+                    if (transferProfile is QuickConnectProfile)
                     {
-                        mTransferProfilesList.Add(o);
+                        mTransferProfilesList.Add(transferProfile);
                         continue;
                     }
 
-                    HandleInvalidAutomatedTransferProfile(o);
+                    HandleInvalidAutomatedTransferProfile(transferProfile);
                 }
             }
         }
@@ -216,50 +216,50 @@ namespace AfmDatabaseLayer
         /// <summary>
         /// Handles the invalid profile name.
         /// </summary>
-        /// <param name="o">The transfer profile object.</param>
+        /// <param name="transferProfile">The transfer profile object.</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void HandleInvalidProfileName(ITransferProfile o)
+        private void HandleInvalidProfileName(ITransferProfile transferProfile)
         {
-            var validProfileName = FindValidProfileName(o);
+            var validProfileName = FindValidProfileName(transferProfile);
             if (string.IsNullOrEmpty(validProfileName))
             {
                 return;
             }
 
-            o.Name = validProfileName;
-            UpdateProfile(o);
+            transferProfile.Name = validProfileName;
+            UpdateProfile(transferProfile);
         }
 
         /// <summary>
         /// Finds the valid profile name.
         /// </summary>
-        /// <param name="o">The transfer profile object.</param>
+        /// <param name="transferProfile">The transfer profile object.</param>
         /// <returns>The valid profile name or empty string if no replace is needed.</returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private string FindValidProfileName(ITransferProfile o)
+        private string FindValidProfileName(ITransferProfile transferProfile)
         {
-            if (RegularExpressionValidator.IsReservedKeyword(o.Name))
+            if (RegularExpressionValidator.IsReservedKeyword(transferProfile.Name))
             {
-                return HandleReservedKeywordProfileName(o);
+                return HandleReservedKeywordProfileName(transferProfile);
             }
 
-            if (!ProfileWithSameNameAlreadyExists(o.Name))
+            if (!ProfileWithSameNameAlreadyExists(transferProfile.Name))
             {
                 return string.Empty;
             }
 
-            return GetUniqueProfileName(o.Name);
+            return GetUniqueProfileName(transferProfile.Name);
         }
 
         /// <summary>
         /// Handles the reserved keyword profile name.
         /// </summary>
-        /// <param name="o">The transfer profile object.</param>
+        /// <param name="transferProfile">The transfer profile object.</param>
         /// <returns>The valid profile name or empty string if no changes are needed.</returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private string HandleReservedKeywordProfileName(ITransferProfile o)
+        private string HandleReservedKeywordProfileName(ITransferProfile transferProfile)
         {
-            var defaultProfileName = CreateDefaultProfileName(o);
+            var defaultProfileName = CreateDefaultProfileName(transferProfile);
             if (!ProfileWithSameNameAlreadyExists(defaultProfileName))
             {
                 return defaultProfileName;
@@ -271,22 +271,22 @@ namespace AfmDatabaseLayer
         /// <summary>
         /// Creates the default profile name.
         /// </summary>
-        /// <param name="o">The transfer profile object.</param>
+        /// <param name="transferProfile">The transfer profile object.</param>
         /// <returns>The default profile name.</returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static string CreateDefaultProfileName(ITransferProfile o)
+        private static string CreateDefaultProfileName(ITransferProfile transferProfile)
         {
-            return ProfileNameCreator.CreateDefaultProfileName(o.LeftFileManagerSettings, o.RightFileManagerSettings);
+            return ProfileNameCreator.CreateDefaultProfileName(transferProfile.LeftFileManagerSettings, transferProfile.RightFileManagerSettings);
         }
 
         /// <summary>
         /// Handles the invalid automated transfer profile.
         /// </summary>
-        /// <param name="o">The transfer profile object.</param>
+        /// <param name="transferProfile">The transfer profile object.</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void HandleInvalidAutomatedTransferProfile(ITransferProfile o)
+        private void HandleInvalidAutomatedTransferProfile(ITransferProfile transferProfile)
         {
-            var atp = (IAutomatedTransferProfile)o;
+            var atp = (IAutomatedTransferProfile)transferProfile;
             if (!IsLicenseActivated)
             {
                 if (GetAutomatedProfilesCount() > 0)
@@ -339,7 +339,7 @@ namespace AfmDatabaseLayer
                 }
             }
 
-            mTransferProfilesList.Add(o);
+            mTransferProfilesList.Add(transferProfile);
         }
 
         /// <summary>
@@ -473,12 +473,12 @@ namespace AfmDatabaseLayer
         /// <summary>
         /// Determines whether the automated transfer profile guid is in the sequence manager
         /// </summary>
-        /// <param name="o">The automated transfer profile</param>
+        /// <param name="transferProfile">The automated transfer profile</param>
         /// <returns>True if in sequence, false if not</returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static bool IsAutomatedTransferProfileGuidInSequence(ITransferProfile o)
+        private static bool IsAutomatedTransferProfileGuidInSequence(ITransferProfile transferProfile)
         {
-            return ApplicationSettingsManager.Instance.ApplicationSettings.AutomatedProfileSequence.Contains(o.ProfileGuid);
+            return ApplicationSettingsManager.Instance.ApplicationSettings.AutomatedProfileSequence.Contains(transferProfile.ProfileGuid);
         }
 
         /// <summary>
@@ -494,12 +494,12 @@ namespace AfmDatabaseLayer
         /// <summary>
         /// Determines whether the schedule guid is in the sequence manager
         /// </summary>
-        /// <param name="o">The transfer schedule</param>
+        /// <param name="transferSchedule">The transfer schedule</param>
         /// <returns>True if in sequence, false if not</returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static bool IsInSchedulerSequenceManager(ITransferSchedule o)
+        private static bool IsInSchedulerSequenceManager(ITransferSchedule transferSchedule)
         {
-            return ApplicationSettingsManager.Instance.ApplicationSettings.ScheduleSequence.Contains(o.Guid);
+            return ApplicationSettingsManager.Instance.ApplicationSettings.ScheduleSequence.Contains(transferSchedule.Guid);
         }
 
         /// <summary>
@@ -623,11 +623,11 @@ namespace AfmDatabaseLayer
         /// <summary>
         /// Sets missing user names and unique names on the schedules of an automated transfer profile.
         /// </summary>
-        /// <param name="o">The transfer profile.</param>
+        /// <param name="transferProfile">The transfer profile.</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void OverrideAutomatedTransferProfileSchedulesInApplicationData(ITransferProfile o)
+        private void OverrideAutomatedTransferProfileSchedulesInApplicationData(ITransferProfile transferProfile)
         {
-            var atp = o as IAutomatedTransferProfile;
+            var atp = transferProfile as IAutomatedTransferProfile;
             if (atp == null || !atp.HasSchedules)
             {
                 return;
@@ -736,9 +736,9 @@ namespace AfmDatabaseLayer
         {
             lock (transferProfileAccessLocker)
             {
-                var o = mTransferProfilesList.FirstOrDefault(p => p.ProfileGuid == profileGuid);
+                var transferProfile = mTransferProfilesList.FirstOrDefault(p => p.ProfileGuid == profileGuid);
 
-                var automatedProfile = o as AutomatedTransferProfile;
+                var automatedProfile = transferProfile as AutomatedTransferProfile;
                 if (automatedProfile != null)
                 {
                     while (automatedProfile.HasSchedules)
@@ -751,7 +751,7 @@ namespace AfmDatabaseLayer
                     }
                 }
 
-                mTransferProfilesList.Remove(o);
+                mTransferProfilesList.Remove(transferProfile);
             }
 
             mProfilePersister.DeleteProfile(profileGuid);
@@ -796,7 +796,7 @@ namespace AfmDatabaseLayer
         {
             lock (transferProfileAccessLocker)
             {
-                return mTransferProfilesList.FirstOrDefault(o => o.ProfileGuid == SelectedProfileGuid);
+                return mTransferProfilesList.FirstOrDefault(profile => profile.ProfileGuid == SelectedProfileGuid);
             }
         }
 
