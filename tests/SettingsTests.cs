@@ -54,6 +54,7 @@ namespace AfmDatabaseLayer.Tests
             Assert.Equal("Status", stored.ScheduleOverviewPageState.PreviousSortColumnName);
             Assert.Equal(WindowState.Normal, stored.ApplicationState.MainWindowState);
             Assert.True(settings.Equals((ISettings)stored));
+            Assert.Equal(settings.GetHashCode(), stored.GetHashCode());
         }
 
         [Fact]

@@ -722,17 +722,17 @@ namespace AfmDatabaseLayer
                 hashCode = (hashCode * 397) ^ (ParentFolderOfTempWorkingFolder != null ? ParentFolderOfTempWorkingFolder.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (BackupFolderLocation != null ? BackupFolderLocation.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (SelectedProfileGuid != null ? SelectedProfileGuid.GetHashCode() : 0);
-                hashCode = (hashCode * 397) ^ (QuickConnectProfileSequence != null ? QuickConnectProfileSequence.GetHashCode() : 0);
-                hashCode = (hashCode * 397) ^ (AutomatedProfileSequence != null ? AutomatedProfileSequence.GetHashCode() : 0);
-                hashCode = (hashCode * 397) ^ (ScheduleSequence != null ? ScheduleSequence.GetHashCode() : 0);
+                hashCode = (hashCode * 397) ^ (QuickConnectProfileSequence != null ? QuickConnectProfileSequence.Count : 0);
+                hashCode = (hashCode * 397) ^ (AutomatedProfileSequence != null ? AutomatedProfileSequence.Count : 0);
+                hashCode = (hashCode * 397) ^ (ScheduleSequence != null ? ScheduleSequence.Count : 0);
                 hashCode = (hashCode * 397) ^ (ProfileExplorerControlState != null ? ProfileExplorerControlState.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (ProxySettings != null ? ProxySettings.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (GeneralConnectionSettings != null ? GeneralConnectionSettings.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (TransferModeSettings != null ? TransferModeSettings.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (RemoteTransferSettings != null ? RemoteTransferSettings.GetHashCode() : 0);
-                hashCode = (hashCode * 397) ^ (SftpFingerprints != null ? SftpFingerprints.GetHashCode() : 0);
+                hashCode = (hashCode * 397) ^ (SftpFingerprints != null ? SftpFingerprints.Count : 0);
                 hashCode = (hashCode * 397) ^ (ScheduleOverviewPageState != null ? ScheduleOverviewPageState.GetHashCode() : 0);
-                hashCode = (hashCode * 397) ^ (KnownEmailAddressList != null ? KnownEmailAddressList.GetHashCode() : 0);
+                hashCode = (hashCode * 397) ^ (KnownEmailAddressList != null ? KnownEmailAddressList.Count : 0);
                 return hashCode;
             }
         }
