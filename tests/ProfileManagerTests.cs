@@ -300,18 +300,22 @@ namespace AfmDatabaseLayer.Tests
         // ---- Task Scheduler ----
 
         [Fact]
-        public void AddToWindowsTaskSchedulerRegistersAnIntervalTaskForAlmostADay()
+        public void AddToWindowsTaskSchedulerRegistersAnIntervalTaskForAlmostADayAndReportsOnlyRegisteredTasks()
         {
             Start();
             var profile = NewAutomated("Backup");
             Pm.AddProfile(profile);
             var interval = NewSchedule("Every 30 minutes", minutes: 30);
             var daily = NewSchedule("Nightly");
+            var rejected = NewSchedule("Rejected");
             profile.AddSchedule(interval);
             profile.AddSchedule(daily);
+            profile.AddSchedule(rejected);
+            Directory.CreateDirectory(TaskFile(rejected));
 
             Pm.AddToWindowsTaskScheduler(interval);
             Pm.AddToWindowsTaskScheduler(daily);
+            Pm.AddToWindowsTaskScheduler(rejected);
 
             Assert.Contains("RepetitionDuration=23:59:50", File.ReadAllText(TaskFile(interval)));
             Assert.Contains("RepetitionDuration=00:00:00", File.ReadAllText(TaskFile(daily)));

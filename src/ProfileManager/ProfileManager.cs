@@ -709,6 +709,7 @@ namespace AfmDatabaseLayer
                 }
                 catch (Exception)
                 {
+                    return;
                 }
             }
 
