@@ -940,7 +940,7 @@ namespace AfmDatabaseLayer
         {
             lock (transferProfileAccessLocker)
             {
-                return mTransferProfilesList.OfType<AutomatedTransferProfile>();
+                return mTransferProfilesList.OfType<AutomatedTransferProfile>().ToList();
             }
         }
 
@@ -1415,7 +1415,7 @@ namespace AfmDatabaseLayer
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnScheduleUpdated(AddScheduleEventArgs e)
         {
-            lock (scheduleAddedLocker)
+            lock (scheduleUpdatedLocker)
             {
                 if (scheduleUpdated != null)
                 {
